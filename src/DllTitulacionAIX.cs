@@ -35,8 +35,11 @@ namespace DllAxis
 
                 // GetResponse throws WebException on a non-success status, so only successful
                 // replies reach here and failures land in the catch as the exception message.
-                StreamReader sr = new StreamReader(request.GetResponse().GetResponseStream(), Encoding.UTF8);
-                micadena2 = sr.ReadToEnd();
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                {
+                    micadena2 = sr.ReadToEnd();
+                }
 
                 midelegado micallback = new midelegado(MostrarResultado);
                 micallback(micadena2);
