@@ -65,17 +65,14 @@ namespace DllAxis
             { _respuesta = "OK"; }
         }
 
-        public void GenerarTitulacionPorFoto(string usuarioID, string passwordd, string mensaje)
+        public void GenerarTitulacionPorFoto(string usuario, string password, string url)
         {
 
             // Stays "NOTOK" only if the flow exits before the reply is read or an exception
             // message replaces it.
             _respuesta = "NOTOK";
 
-            // The whole request address, query included, comes from mensaje.
-            string url = mensaje;
-            string usuario = usuarioID;
-            string password = passwordd;
+            // The whole request address, query included, comes from url.
             
             try
             {
