@@ -12,7 +12,6 @@ namespace DllAxis
         public void EnviarTitulacion(string usuarioID, string password, string url, string titulacion)
         {
 
-            string micadena = string.Empty;
             string micadena2 = string.Empty;
 
             _respuesta = string.Empty;
@@ -27,8 +26,7 @@ namespace DllAxis
 
                 using (var streamWriter = new StreamWriter(request.GetRequestStream()))
                 {
-                    string json = titulacion;
-                    streamWriter.Write(json);
+                    streamWriter.Write(titulacion);
                     streamWriter.Flush();
                     streamWriter.Close();
                 }
